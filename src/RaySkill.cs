@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Pooled ray that, while released, hits overlapping enemies on fixed steps where the step
+    /// count is a multiple of m_HitFrameSpace.
+    /// </summary>
+    public class RaySkill : PoolObjectComponent
+    {
+        [SerializeField]
+        private Collision2D m_Collision2D;
+
+        [SerializeField]
+        private long m_HitFrameSpace = 1;
+        [SerializeField]
+        private long m_FrameCount; //射线存在的时间
+
+        [SerializeField]
+        //后续遇到的新特效
+        private string m_SubEffect;
+
+        private List<GameObject> m_TempSubEffects;
+
+        private bool m_IsReleasel;
+
+        /// <summary>
+        /// Creates m_TempSubEffects, which OnReset2Cache clears. A ray recycled without being
+        /// released has no list to clear.
+        /// </summary>
+        public void Release()
+        {
+            if(m_TempSubEffects == null)
+            {
+                m_TempSubEffects = new List<GameObject>();
+            }
+            m_IsReleasel = true;
+            m_Collision2D.collider.enabled = true;
+        }
+
+        private void FixedUpdate()
+        {
+            if (!m_IsReleasel)
+            {
+                return;
+            }
+            m_FrameCount++;
+        }
+
+        private void OnTriggerStay2D(Collider2D collision)
+        {
+            if (!m_IsReleasel)
+            {
+                return;
+            }
+            EnermyBase enermies = collision.GetComponent<EnermyBase>();
+            // m_HitFrameSpace must be non-zero for the modulo. A value of 3 hits an enemy on every
+            // third physics step.
+            if(enermies != null && m_FrameCount % m_HitFrameSpace == 0)
+            {
+                DoDamage(enermies);
+            }
+        }
+
+
+        private void DoDamage(EnermyBase enermies)
+        {
+            //生成特效
+            Vector3 efffPos = enermies.transform.position;
+
+            GameObject subEfffect = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(m_SubEffect);
+            // Parented to the enemy so the effect follows it.
+            subEfffect.transform.SetParent(enermies.transform);
+            subEfffect.transform.localPosition = Vector3.zero;
+
+
+            enermies.Hit(1);
+        }
+
+        /// <summary>
+        /// A reused ray starts with its collider off, the release flag cleared and the step count
+        /// at zero.
+        /// </summary>
+        public override void OnReset2Cache()
+        {
+            m_Collision2D.collider.enabled = false;
+            m_IsReleasel = false;
+            m_FrameCount = 0;
+
+            m_TempSubEffects.ForEach(effect => TMonoSingleton<GameObjectPoolMgr>.S.Recycle(effect));
+            m_TempSubEffects.Clear();
+        }
+
+    }
+}
