@@ -240,4 +240,16 @@ namespace SydaTia.Game
 
 	}
 
+	public class PlayerInfoMgr
+	{
+		public static DataDirtyRecorder dataDirtyRecorder = new DataDirtyRecorder();
+
+		public static BigInteger playerCoins => DataClassHandler<GameData>.data.GetCoins();
+
+		public static void AddCoins( BigInteger count )
+		{
+			DataClassHandler<GameData>.data.AddGoldCount( count );
+			TSingleton<EventSystem>.S.Send( EventID.OnCoinsAdd );
+		}
+	}
 }

@@ -11,7 +11,7 @@ namespace SydaTia.Game
     public class RaySkill : PoolObjectComponent
     {
         [SerializeField]
-        private Collision2D m_Collision2D;
+        private Collider2D m_Collision2D;
 
         [SerializeField]
         private long m_HitFrameSpace = 1;
@@ -37,7 +37,7 @@ namespace SydaTia.Game
                 m_TempSubEffects = new List<GameObject>();
             }
             m_IsReleasel = true;
-            m_Collision2D.collider.enabled = true;
+            m_Collision2D.enabled = true;
         }
 
         private void FixedUpdate()
@@ -85,7 +85,7 @@ namespace SydaTia.Game
         /// </summary>
         public override void OnReset2Cache()
         {
-            m_Collision2D.collider.enabled = false;
+            m_Collision2D.enabled = false;
             m_IsReleasel = false;
             m_FrameCount = 0;
 
