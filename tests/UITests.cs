@@ -163,6 +163,7 @@ namespace Tests
         public void UIHelpersCenterScaleBitmapTextAndPreloadTheButtonSound()
         {
             Scene.Start();
+            Assert.Single(Scene.Active<CommonResModule>());
             Assert.IsType<AudioClip>(TSingleton<ResHolder>.S.loader.LoadSync("sound_button"));
             var img = new GameObject("Icon").AddComponent<Image>();
             img.sprite = Resources.Load<Sprite>("circle_01");
@@ -174,7 +175,7 @@ namespace Tests
             Assert.Equal(-13f, text.transform.localPosition.x);
             var bitmap = new GameObject("Bitmap");
             var label = bitmap.AddComponent<Text>();
-            label.font = new UnityEngine.UI.Font { dynamic = false, lineHeight = 64 };
+            label.font = new Font { dynamic = false, lineHeight = 64 };
             label.fontSize = 32;
             bitmap.AddComponent<BitmapFontScaling>();
             Scene.Run(1);

@@ -1,6 +1,15 @@
 // Stand-in for Unity's UnityEngine.UI components (holds state; no rendering).
 using UnityEngine.Events;
 
+namespace UnityEngine
+{
+    public class Font : Object
+    {
+        public bool dynamic = true;
+        public int lineHeight;
+    }
+}
+
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -34,12 +43,6 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
 
         public float preferredWidth => text.Length * fontSize / 2f;
-    }
-
-    public class Font : Object
-    {
-        public bool dynamic = true;
-        public int lineHeight;
     }
 
     public class Selectable : Behaviour
