@@ -218,23 +218,22 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            float start = target.color.a;
-            return DOTween.Add(target, duration, t =>
-            {
-                Color color = target.color;
-                color.a = start * (1 - t) + endValue * t;
-                target.color = color;
-            });
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            float start = target.color.a;
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
+        }
+
+        private static Tweener Fade(Component target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            float start = get().a;
             return DOTween.Add(target, duration, t =>
             {
-                Color color = target.color;
+                Color color = get();
                 color.a = start * (1 - t) + endValue * t;
-                target.color = color;
+                set(color);
             });
         }
 

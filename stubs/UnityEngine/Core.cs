@@ -447,7 +447,7 @@ namespace UnityEngine
         {
             foreach (var mb in s_Behaviours.ToArray())
             {
-                if (mb.m_Awoken)
+                if (mb.m_Live)
                 {
                     Send(mb, "OnApplicationQuit");
                 }
