@@ -150,11 +150,6 @@ namespace UnityEngine
             return m_Components.FirstOrDefault(type.IsInstanceOfType);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return m_Components.OfType<T>().ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -217,11 +212,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
