@@ -4,6 +4,14 @@ using UnityEngine;
 
 namespace SydaTia.Game
 {
+    public static class TDTable
+    {
+        public static List<T> Load<T>(string file)
+        {
+            return JsonConvert.DeserializeObject<List<T>>(Resources.Load<TextAsset>("Config/" + file).text);
+        }
+    }
+
     public class TDEnermy
     {
         public int id;
@@ -18,7 +26,7 @@ namespace SydaTia.Game
     {
         private static List<TDEnermy> m_DataList;
 
-        private static List<TDEnermy> dataList => m_DataList ??= JsonConvert.DeserializeObject<List<TDEnermy>>(Resources.Load<TextAsset>("Config/enermy").text);
+        private static List<TDEnermy> dataList => m_DataList ??= TDTable.Load<TDEnermy>("enermy");
 
         public static TDEnermy GetData(int id)
         {
@@ -39,7 +47,7 @@ namespace SydaTia.Game
     {
         private static List<TDTowerConfig> m_DataList;
 
-        private static List<TDTowerConfig> dataList => m_DataList ??= JsonConvert.DeserializeObject<List<TDTowerConfig>>(Resources.Load<TextAsset>("Config/tower").text);
+        private static List<TDTowerConfig> dataList => m_DataList ??= TDTable.Load<TDTowerConfig>("tower");
 
         public static int count => dataList.Count;
 
@@ -63,7 +71,7 @@ namespace SydaTia.Game
     {
         private static List<TDUpgradeItem> m_DataList;
 
-        public static List<TDUpgradeItem> dataList => m_DataList ??= JsonConvert.DeserializeObject<List<TDUpgradeItem>>(Resources.Load<TextAsset>("Config/upgrade").text);
+        public static List<TDUpgradeItem> dataList => m_DataList ??= TDTable.Load<TDUpgradeItem>("upgrade");
 
         public static TDUpgradeItem GetData(int id)
         {

@@ -144,12 +144,12 @@ namespace UnityEngine
 
         static bool Overlap(Collider2D c, Vector3 point, float radius)
         {
-            var local = Transform.Rotate(point - c.center, -c.transform.eulerAngles.z);
             var e = c.extents;
             if (!c.isBox)
             {
                 return (point - c.center).magnitude < e.x + radius;
             }
+            var local = Transform.Rotate(point - c.center, -c.transform.eulerAngles.z);
             var nearest = new Vector3(Mathf.Clamp(local.x, -e.x, e.x), Mathf.Clamp(local.y, -e.y, e.y), 0);
             return (local - nearest).magnitude < radius;
         }
