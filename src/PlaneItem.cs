@@ -49,6 +49,11 @@ namespace SydaTia.Game
         {
         }
 
+        private void OnDestroy()
+        {
+            EventSystem.S.UnRegister<EventID>(EventID.UpdatePlaneRotation, UpdatePlaneRotation);
+        }
+
         private void UpdatePlaneRotation(int key, params object[] para)
         {
             // Payload is tower id then z angle. Values are parsed from ToString, so numbers and

@@ -111,7 +111,7 @@ namespace SydaTia.Game
 
 		public void AddGoldCount( BigInteger count )
 		{
-			m_GoldCount += count;
+			m_GoldCount = GetCoins() + count;
 			// Clamps at zero, so spending more than held leaves 0 coins rather than a negative
 			// balance.
 			if ( m_GoldCount < 0 )

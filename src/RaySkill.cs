@@ -22,13 +22,13 @@ namespace SydaTia.Game
         //后续遇到的新特效
         private string m_SubEffect;
 
-        private List<GameObject> m_TempSubEffects;
+        private List<GameObject> m_TempSubEffects = new List<GameObject>();
 
         private bool m_IsReleasel;
 
         /// <summary>
-        /// Creates m_TempSubEffects, which OnReset2Cache clears. A ray recycled without being
-        /// released has no list to clear.
+        /// Turns the ray on. m_TempSubEffects, which OnReset2Cache clears, exists from the start,
+        /// so a ray recycled without being released has an empty list to clear.
         /// </summary>
         public void Release()
         {
@@ -74,6 +74,7 @@ namespace SydaTia.Game
             // Parented to the enemy so the effect follows it.
             subEfffect.transform.SetParent(enermies.transform);
             subEfffect.transform.localPosition = Vector3.zero;
+            m_TempSubEffects.Add(subEfffect);
 
 
             enermies.Hit(1);

@@ -24,9 +24,9 @@ namespace SydaTia.Game
             try
             {
                 m_NeedClose = Helper.String2Bool(pv[0].ToString());
-                if (pv.Length > 0)
+                if (pv.Length > 1)
                 {
-                    m_Params = pv[0].ToString();
+                    m_Params = pv[1].ToString();
                 }
             }
             catch (Exception e)
@@ -45,6 +45,10 @@ namespace SydaTia.Game
 
         protected override void OnFinish(bool forceClean)
         {
+            // A step finished or cleaned before the word arrives still hides the line and stops
+            // waiting for it.
+            TSingleton<EventSystem>.S.UnRegister(EventID.AddWord, OnFinishStep);
+            TSingleton<EventSystem>.S.Send(EventID.ShowGuideLine, false);
         }
 
         /// <summary>

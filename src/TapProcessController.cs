@@ -30,6 +30,11 @@ namespace SydaTia.Game
             m_LstObjBullect.Reverse();
         }
 
+        private void OnDestroy()
+        {
+            EventSystem.S.UnRegister<EventID>(EventID.UpdateBullectCount, UpdateBullectCount);
+        }
+
         private void UpdateBullectCount(int key, params object[] para)
         {
             int total_count = int.Parse(para[0].ToString());

@@ -41,8 +41,8 @@ namespace SydaTia.Game
 			this.SetDirtyRecorder( PlayerInfoMgr.dataDirtyRecorder );
 			m_Data = TDUpgradeItemTable.GetData( m_ItemID );
 
-			// With no table row the handler stays null, and UpgradeInfoHelper then fails reading
-			// GetData().key.
+			// With no table row the handler stays null, and UpgradeInfoHelper leaves the item out
+			// of its handlers.
 			if ( m_Data == null )
 			{ 
 				Ixberex.Log.e( "Invalid UpgradeItem:" + m_ItemID );  

@@ -48,6 +48,9 @@ namespace SydaTia.Game
 			for ( int i = 0 ; i < m_UpgradeInfoList.Count ; i++ )
 			{
 				m_UpgradeInfoList[i].Init( false );
+				// An item the table no longer has stays in the save but gets no handler.
+				if ( m_UpgradeInfoList[i].GetData() == null )
+					continue;
 				// Duplicate keys in the saved list throw from Dictionary.Add.
 				m_UpgradeHandlerMap.Add( m_UpgradeInfoList[i].GetData().key , m_UpgradeInfoList[i].GetHandler() );
 			}

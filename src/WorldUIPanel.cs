@@ -71,6 +71,11 @@ namespace SydaTia.Game
 
         public void Show()
         {
+            // Showing again first stops the running loop and puts the hand back at rest.
+            if (m_Hand.gameObject.activeSelf)
+            {
+                Hide();
+            }
             m_Hand.gameObject.SetActive(true);
             // Records the rest position before the loop starts, so Hide can restore it.
             m_InitPos = m_Hand.transform.localPosition;

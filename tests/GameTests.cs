@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
+using Newtonsoft.Json;
 using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,6 +94,11 @@ namespace Tests
             Assert.Equal(10, ammo.Count(i => i.enabled));
             EasyTouch.Touch(new Vector2(540, 1400));
             Assert.Equal(0, ammo.Count(i => i.enabled));
+
+            TMonoSingleton<UIMgr>.S.ClosePanel(TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel));
+            Scene.Run(1);
+            TSingleton<EventSystem>.S.Send(EventID.UpdateBullectCount, 3);
+            Assert.Equal(0, ammo.Count(i => i.enabled));
         }
 
         [Fact]
@@ -171,7 +177,14 @@ namespace Tests
         public void SkillButtonsHitWithTheScreenOrTheLine()
         {
             Scene.Start();
+            var pool = TMonoSingleton<GameObjectPoolMgr>.S;
+            pool.Recycle(pool.Allocate("RaySkill"));
             var towers = Scene.Active<TowerBase>();
+            var burst = Spawn(0, 0, towers[3].transform.position + new Vector3(0, 4));
+            Scene.Click(Gaming + "Towers/PlaneItem3/Skill");
+            Scene.Run(121);
+            Assert.False(burst.gameObject.activeSelf);
+            Assert.Empty(burst.GetComponentsInChildren<LineHit>(true));
             var onLine = Spawn(2, 5, towers[2].transform.position + new Vector3(0, 4));
             var offLine = Spawn(2, 5, towers[0].transform.position + new Vector3(0, 4));
             Scene.Click(Gaming + "Towers/PlaneItem2/Skill");
@@ -234,6 +247,10 @@ namespace Tests
             Assert.Equal("102", Scene.Text(Gaming + "Towers/PlaneItem3/Power/Price"));
             Assert.Equal("101", Scene.Text(Gaming + "Towers/PlaneItem0/Power/Price"));
             Assert.Equal(12, Balls().Length);
+
+            var saved = JsonConvert.DeserializeObject<GameData>(File.ReadAllText(Path.Combine(save, "GameData.json")));
+            saved.AddGoldCount(2);
+            Assert.Equal("42", saved.strCoins);
         }
 
         [Fact]

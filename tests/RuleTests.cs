@@ -55,14 +55,14 @@ namespace Tests
             Engine.Quit();
             string file = Path.Combine(save, "GameData.json");
             string json = File.ReadAllText(file);
-            File.WriteAllText(file, json.Replace("{\"m_ItemID\":1,\"m_ItemLevel\":1},{\"m_ItemID\":2,\"m_ItemLevel\":1}", "{\"m_ItemID\":1,\"m_ItemLevel\":4}"));
+            File.WriteAllText(file, json.Replace("{\"m_ItemID\":1,\"m_ItemLevel\":1},{\"m_ItemID\":2,\"m_ItemLevel\":1}", "{\"m_ItemID\":1,\"m_ItemLevel\":4},{\"m_ItemID\":9,\"m_ItemLevel\":3}"));
 
             Scene.Start(save);
             Assert.Equal("104", Scene.Text("UIRoot/GamingPanel/Towers/PlaneItem2/Power/Price"));
             Assert.Equal("51", Scene.Text("UIRoot/GamingPanel/Towers/PlaneItem2/Speed/Price"));
             Engine.Quit();
-            Assert.Equal(2, DataClassHandler<GameData>.data.lstTowerData[2].m_UpgradeInfoList.Count);
-            Assert.Contains("{\"m_ItemID\":1,\"m_ItemLevel\":4},{\"m_ItemID\":2,\"m_ItemLevel\":1}", File.ReadAllText(file));
+            Assert.Equal(3, DataClassHandler<GameData>.data.lstTowerData[2].m_UpgradeInfoList.Count);
+            Assert.Contains("{\"m_ItemID\":1,\"m_ItemLevel\":4},{\"m_ItemID\":9,\"m_ItemLevel\":3},{\"m_ItemID\":2,\"m_ItemLevel\":1}", File.ReadAllText(file));
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Tests
     public class UITests
     {
         const string TestGuide = "[{'id':2,'triggers':[{'type':'SydaTia.Game.CheckBtnEnableTrigger'}],'steps':["
-            + "{'commands':[{'type':'SydaTia.Game.ShowGuideLineCommand','params':['hello']},{'type':'SydaTia.Game.FasterBoxCommand'}]},"
-            + "{'commands':[{'type':'SydaTia.Game.ScreenTouchCommand'}]}]}]";
+            + "{'commands':[{'type':'SydaTia.Game.ShowGuideLineCommand','params':['true','hello']},{'type':'SydaTia.Game.FasterBoxCommand'}]},"
+            + "{'commands':[{'type':'SydaTia.Game.ShowGuideLineCommand','params':['true','bye']},{'type':'SydaTia.Game.ScreenTouchCommand'}]}]}]";
 
         static bool[] ActiveChildren(string path, params string[] names)
         {
@@ -55,9 +55,14 @@ namespace Tests
                 Assert.Single(shown);
                 TSingleton<EventSystem>.S.Send(EventID.AddWord, "hello");
                 Assert.Equal(new object[] { false }, shown[1]);
+                Assert.Equal(new object[] { true, "bye" }, shown.Last());
                 Assert.Equal(0, PlayerPrefs.GetInt("guide_2"));
                 EasyTouch.Touch(new Vector2(540, 1400));
                 Assert.Equal(1, PlayerPrefs.GetInt("guide_2"));
+                Assert.Equal(new object[] { false }, shown.Last());
+                int count = shown.Count;
+                TSingleton<EventSystem>.S.Send(EventID.AddWord, "bye");
+                Assert.Equal(count, shown.Count);
             }
             finally
             {
