@@ -15,7 +15,7 @@ namespace SydaTia.Game
 
 		private Vector3 m_From = Vector3.zero;
 		private double m_Damage;
-		private Vector3 m_Directoion;
+		private Vector3 m_Direction;
 
 		public void Shoot( Vector3 from , EnermyBase target ,double damage)
 		{

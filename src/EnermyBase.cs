@@ -90,10 +90,10 @@ namespace SydaTia.Game
 			double initHp = 0;
 			if ( DataClassHandler<GameData>.data.wave > 0 )
 			{
-				var waveAttavack = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed( DataClassHandler<GameData>.data.wave );
+				var waveAttack = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed( DataClassHandler<GameData>.data.wave );
 				// Wave 0 uses hp 1; later waves scale wave damage by table hit and the prestige
 				// difficulty.
-				initHp = (double)waveAttavack * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
+				initHp = (double)waveAttack * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
 			}
 			else
 			{
@@ -274,9 +274,9 @@ namespace SydaTia.Game
 			// ones at the left edge.
 			for ( int i = 0; i < 4; i++ )
 			{
-				int leftPonit = i % 2;
+				int leftPoint = i % 2;
 				var enermyBase = TSingleton<SpawnMgr>.S.SpawnEnemy( sizeId-1);
-				enermyBase.transform.position = transform.position + new Vector3( -transform.localScale.x * 0.5f + offset * RandomHelper.Range( 1f , 1.5f ) * leftPonit , transform.localScale.x * 0.5f - offset * RandomHelper.Range( 0.2f , 0.5f ) , 0 );
+				enermyBase.transform.position = transform.position + new Vector3( -transform.localScale.x * 0.5f + offset * RandomHelper.Range( 1f , 1.5f ) * leftPoint , transform.localScale.x * 0.5f - offset * RandomHelper.Range( 0.2f , 0.5f ) , 0 );
 			}
 		}
 

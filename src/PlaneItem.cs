@@ -34,7 +34,7 @@ namespace SydaTia.Game
         public void Init(GamingPanel panel, TowerData data)
         {
             m_BtnPlaneIcon.onClick.AddListener(ChangePlaneIcon);
-            m_BtnSkill.onClick.AddListener(UserSkill);
+            m_BtnSkill.onClick.AddListener(UseSkill);
             EventSystem.S.Register<EventID>(EventID.UpdatePlaneRotation, UpdatePlaneRotation);
             Vector3 initPos = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_PlaneTrans.position);
             TMonoSingleton<TowerMgr>.S.CreateTower(data, initPos);
@@ -84,7 +84,7 @@ namespace SydaTia.Game
             icon_id += 1;
             icon_id %= 10;
         }
-        private void UserSkill()
+        private void UseSkill()
         {
             TMonoSingleton<TowerMgr>.S.UseSkillByTowerId(m_Data.m_Index);
         }

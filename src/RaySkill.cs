@@ -24,7 +24,7 @@ namespace SydaTia.Game
 
         private List<GameObject> m_TempSubEffects = new List<GameObject>();
 
-        private bool m_IsReleasel;
+        private bool m_IsReleased;
 
         /// <summary>
         /// Turns the ray on. m_TempSubEffects, which OnReset2Cache clears, exists from the start,
@@ -36,13 +36,13 @@ namespace SydaTia.Game
             {
                 m_TempSubEffects = new List<GameObject>();
             }
-            m_IsReleasel = true;
+            m_IsReleased = true;
             m_Collision2D.enabled = true;
         }
 
         private void FixedUpdate()
         {
-            if (!m_IsReleasel)
+            if (!m_IsReleased)
             {
                 return;
             }
@@ -51,33 +51,33 @@ namespace SydaTia.Game
 
         private void OnTriggerStay2D(Collider2D collision)
         {
-            if (!m_IsReleasel)
+            if (!m_IsReleased)
             {
                 return;
             }
-            EnermyBase enermies = collision.GetComponent<EnermyBase>();
+            EnermyBase enermyBase = collision.GetComponent<EnermyBase>();
             // m_HitFrameSpace must be non-zero for the modulo. A value of 3 hits an enemy on every
             // third physics step.
-            if(enermies != null && m_FrameCount % m_HitFrameSpace == 0)
+            if(enermyBase != null && m_FrameCount % m_HitFrameSpace == 0)
             {
-                DoDamage(enermies);
+                DoDamage(enermyBase);
             }
         }
 
 
-        private void DoDamage(EnermyBase enermies)
+        private void DoDamage(EnermyBase enermyBase)
         {
             //生成特效
-            Vector3 efffPos = enermies.transform.position;
+            Vector3 efffPos = enermyBase.transform.position;
 
-            GameObject subEfffect = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(m_SubEffect);
+            GameObject subEffect = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(m_SubEffect);
             // Parented to the enemy so the effect follows it.
-            subEfffect.transform.SetParent(enermies.transform);
-            subEfffect.transform.localPosition = Vector3.zero;
-            m_TempSubEffects.Add(subEfffect);
+            subEffect.transform.SetParent(enermyBase.transform);
+            subEffect.transform.localPosition = Vector3.zero;
+            m_TempSubEffects.Add(subEffect);
 
 
-            enermies.Hit(1);
+            enermyBase.Hit(1);
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace SydaTia.Game
         public override void OnReset2Cache()
         {
             m_Collision2D.enabled = false;
-            m_IsReleasel = false;
+            m_IsReleased = false;
             m_FrameCount = 0;
 
             m_TempSubEffects.ForEach(effect => TMonoSingleton<GameObjectPoolMgr>.S.Recycle(effect));

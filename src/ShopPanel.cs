@@ -31,7 +31,7 @@ namespace SydaTia.Game
             {
                 m_Loader = ResLoader.Allocate("ShopLoader", null);
             }
-            m_BtnClose.onClick.AddListener(CloseSlef);
+            m_BtnClose.onClick.AddListener(CloseSelf);
             m_ItemListView.SetCellRenderer(OnCellRenderer);
         }
 
@@ -76,7 +76,7 @@ namespace SydaTia.Game
             }
         }
 
-        private void CloseSlef()
+        private void CloseSelf()
         {
             // Plays the cancel sound before the hide animation starts.
             TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString<ConstType>(ConstType.SOUND_CANCEL, string.Empty), false, null, -1);

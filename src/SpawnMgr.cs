@@ -17,14 +17,14 @@ namespace SydaTia.Game
     public class SpawnMgr : TSingleton<SpawnMgr>
     {
         private float m_MaxPosX;
-        private float m_MaxPoxY;
+        private float m_MaxPosY;
         private int m_TouchCount;
         private int m_CloudPosId;
         private double m_TotalWaveHp;
         private double m_CurrentWaveHp;
         private int m_EnermyCount;
         private GameData m_GameData;
-        private List<int> m_AvaliableEnermy = new List<int>();
+        private List<int> m_AvailableEnermy = new List<int>();
         private float m_MinSpeedSpawn = 0.05f;
         private float m_MinAttSpeed = 0.1f;
         private Vector3 m_FlyCoinTarget = Vector3.zero;
@@ -42,7 +42,7 @@ namespace SydaTia.Game
             // Half extents are cached once here. Spawn positions use them and do not follow later
             // changes to the camera's screen size.
             m_MaxPosX = TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2f;
-            m_MaxPoxY = TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2f;
+            m_MaxPosY = TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2f;
             
             // Subscribed once. Every touch start then reaches OnTouchStart, which drops touches
             // over the UI.
@@ -144,15 +144,15 @@ namespace SydaTia.Game
             // Reset before spawning: SpawnEnemy increments it and RemoveEnemy decrements it.
             m_EnermyCount = 0;
             int wave = m_GameData.wave;
-            m_AvaliableEnermy.Clear();
-            m_AvaliableEnermy = GetAvailableEnemies(wave);
+            m_AvailableEnermy.Clear();
+            m_AvailableEnermy = GetAvailableEnemies(wave);
             long totalHit = 0;
-            for (int i = 0; i < m_AvaliableEnermy.Count; i++)
+            for (int i = 0; i < m_AvailableEnermy.Count; i++)
             {
-                totalHit += m_AvaliableEnermy[i] * TDEnermyTable.GetData(i).fullHit;
-                if (m_AvaliableEnermy[i] != 0)
+                totalHit += m_AvailableEnermy[i] * TDEnermyTable.GetData(i).fullHit;
+                if (m_AvailableEnermy[i] != 0)
                 {
-                    for (int j = 0; j < m_AvaliableEnermy[i]; j++)
+                    for (int j = 0; j < m_AvailableEnermy[i]; j++)
                     {
                         SpawnEnemy(i);
                     }
@@ -349,7 +349,7 @@ namespace SydaTia.Game
         public Vector2 GetRandomSpawnPos()
         {
             float posx = RandomHelper.Range(-m_MaxPosX * 0.7f, m_MaxPosX * 0.7f);
-            return new Vector2(posx, m_MaxPoxY + 1 + RandomHelper.Range(0f, 4f));
+            return new Vector2(posx, m_MaxPosY + 1 + RandomHelper.Range(0f, 4f));
         }
 
         

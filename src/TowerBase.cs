@@ -43,15 +43,15 @@ namespace SydaTia.Game
 			float minDistance = float.MaxValue;
 			for ( int i = 0; i < hitAll.Length; i++ )
 			{
-				var collider = hitAll[i].GetComponent<EnermyBase>();
-				if (collider != null)
+				var enemy = hitAll[i].GetComponent<EnermyBase>();
+				if (enemy != null)
 				{
-					var pos = collider.transform.position;
-                    var distance = ( ( transform.position - collider.transform.position ).sqrMagnitude);
+					var pos = enemy.transform.position;
+                    var distance = ( ( transform.position - enemy.transform.position ).sqrMagnitude);
                     if (distance < minDistance)
                     {
 						minDistance = distance;
-						m_ClosestEnermy = collider;
+						m_ClosestEnermy = enemy;
                     }
                 }
 			}

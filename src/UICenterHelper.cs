@@ -17,17 +17,17 @@ namespace SydaTia.Game
             // Group width is both widths plus the gap. Example: image 40, text 100, offset 10
             // gives a total of 150, so the group starts at x = -75.
             float totalLength = textW + imgW + offset;
-            float offsetX2 = -totalLength * 0.5f;
+            float startX = -totalLength * 0.5f;
             
             Vector3 imgPos = img.transform.localPosition;
             // The image is placed by its centre: -75 + 20 = -55.
-            imgPos.x = offsetX2 + imgW * 0.5f;
+            imgPos.x = startX + imgW * 0.5f;
             img.transform.localPosition = imgPos;
 
             Vector3 textPos = text.transform.localPosition;
             // The text is placed at its left edge, -75 + 40 + 10 = -25, so this assumes the text's
             // pivot is on its left side.
-            textPos.x = offsetX2 + imgW + offset;
+            textPos.x = startX + imgW + offset;
             text.transform.localPosition = textPos;
         }
 
@@ -42,14 +42,14 @@ namespace SydaTia.Game
             float textW2 = textTwo.preferredWidth;
 
             float totalLength = textW1 + textW2 + offset;
-            float offsetX2 = -totalLength * 0.5f;
+            float startX = -totalLength * 0.5f;
 
             Vector3 textPos1 = textOne.transform.localPosition;
-            textPos1.x = offsetX2 + textW1 * 0.5f;
+            textPos1.x = startX + textW1 * 0.5f;
             textOne.transform.localPosition = textPos1;
 
             Vector3 textPos2 = textTwo.transform.localPosition;
-            textPos2.x = offsetX2 + textW1 + offset;
+            textPos2.x = startX + textW1 + offset;
             textTwo.transform.localPosition = textPos2;
         }
     }

@@ -35,9 +35,9 @@ namespace SydaTia.Game
             transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack);
         }
 
-        public void Hide(bool instance = false)
+        public void Hide(bool instant = false)
         {
-            if (instance)
+            if (instant)
             {
                 // Snaps to hidden with no animation, for when a pop-out is not wanted.
                 transform.localScale = Vector3.zero;
@@ -139,9 +139,9 @@ namespace SydaTia.Game
             m_HandlerLife.Show(count);
         }
 
-        public void HideBallLife(bool ins)
+        public void HideBallLife(bool instant)
         {
-            m_HandlerLife.Hide(ins);
+            m_HandlerLife.Hide(instant);
         }
 
         public void SetGuide(Transform target = null)
