@@ -34,7 +34,7 @@ namespace SydaTia.Game
 		protected override void CalculatePrice()
 		{
 			// Price is level plus the table initPrice; level 3 with initPrice 100 gives 103.
-			m_UpdatePrice = (BigInteger)m_Info.GetItemLevel() + new BigInteger( m_Data.initPrice );
+			m_UpdatePrice = m_Info.GetItemLevel() + new BigInteger( m_Data.initPrice );
 			
 		}
 	}

@@ -46,7 +46,7 @@ public class BitmapFontScaling : MonoBehaviour
         else
         {
             // Example: fontSize 32 with a lineHeight of 64 gives a scale of 0.5.
-            newScale = textSize / (float) bitmapFontOriginScale;
+            newScale = textSize / bitmapFontOriginScale;
         }
         transform.localScale = new Vector3(newScale, newScale, newScale);
     }

@@ -10,9 +10,7 @@ namespace SydaTia.Game
             // Registered before LoadSync, so the button sound loads in the same synchronous pass.
             HolderCommondAudio();
 
-            ResHolder resHolder = TSingleton<ResHolder>.S;
-
-            resHolder.loader.LoadSync();
+            TSingleton<ResHolder>.S.loader.LoadSync();
         }
 
 

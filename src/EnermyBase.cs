@@ -93,7 +93,7 @@ namespace SydaTia.Game
 				var waveAttack = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed( DataClassHandler<GameData>.data.wave );
 				// Wave 0 uses hp 1; later waves scale wave damage by table hit and the prestige
 				// difficulty.
-				initHp = (double)waveAttack * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
+				initHp = waveAttack * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
 			}
 			else
 			{
@@ -256,10 +256,8 @@ namespace SydaTia.Game
 					// upward and outward.
 					newPos.y = Mathf.Max( transform.position.y + 1 , newPos.y );
 					{
-						var targetY = newPos.y;
-						var vy = targetY - transform.position.y;
-						var vx = newPos.x;
-						var arctanValue = Mathf.Atan2( vy , vx - transform.position.x );	
+						var vy = newPos.y - transform.position.y;
+						var arctanValue = Mathf.Atan2( vy , newPos.x - transform.position.x );	
 						enemy.AddForce( new Vector3( Mathf.Cos( arctanValue ) * 0.15f , Mathf.Sin( arctanValue ) * 0.15f , 0 ) );
 					}
 					

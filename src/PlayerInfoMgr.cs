@@ -141,8 +141,7 @@ namespace SydaTia.Game
 			var now = System.DateTime.Now;
 			// Counts calendar-day boundaries: started at 23:59 yesterday, checked at 00:01 today,
 			// gives 1.
-			var intPassDay = ( now.Date - startTime.Date ).Days;
-			return intPassDay;
+			return ( now.Date - startTime.Date ).Days;
 		}
 	}
 

@@ -68,8 +68,6 @@ namespace SydaTia.Game
         private void DoDamage(EnermyBase enermyBase)
         {
             //生成特效
-            Vector3 efffPos = enermyBase.transform.position;
-
             GameObject subEffect = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(m_SubEffect);
             // Parented to the enemy so the effect follows it.
             subEffect.transform.SetParent(enermyBase.transform);

@@ -46,7 +46,6 @@ namespace SydaTia.Game
 				var enemy = hitAll[i].GetComponent<EnermyBase>();
 				if (enemy != null)
 				{
-					var pos = enemy.transform.position;
                     var distance = ( ( transform.position - enemy.transform.position ).sqrMagnitude);
                     if (distance < minDistance)
                     {

@@ -18,7 +18,7 @@ namespace SydaTia.Game
         {
             m_BtnAction.onClick.AddListener(ClickBtnUpgrade);
             // Throws InvalidCastException unless the handler is a BigIntUpgradeHandler.
-            m_Handler = (BigIntUpgradeHandler)(object)handler;
+            m_Handler = (BigIntUpgradeHandler)handler;
             m_Handler.On_ActionUpdatePrice += OnUpdatePrice;
             m_BtnUpdater = ButtonUpdater.GetUpdater(handler.data.buttonUpdater);
             // Draws the button right away with the current price.

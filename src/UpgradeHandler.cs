@@ -70,7 +70,7 @@ namespace SydaTia.Game
 		{
 			// Compares against UpgradeInfo's long price, not a subclass's BigInteger price, and
 			// never deducts coins.
-			get { return PlayerInfoMgr.playerCoins >= (BigInteger)m_Info.GetPrice(); }
+			get { return PlayerInfoMgr.playerCoins >= m_Info.GetPrice(); }
 		}
 
 		/// <summary>
