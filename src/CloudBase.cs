@@ -24,7 +24,7 @@ namespace SydaTia.Game
 
 		void Update()
 		{
-			transform.Translate( new Vector3(1,0,0) * Time.deltaTime * m_Speed );
+			transform.Translate( Vector3.right * Time.deltaTime * m_Speed );
 
 			if (transform.position.x > TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2f + 1)
 			{

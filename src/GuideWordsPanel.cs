@@ -40,7 +40,7 @@ namespace SydaTia.Game
             }
             ShowGuide();
             // Records that the guide has been shown.
-            PlayerPrefs.SetInt("ps_lottery_guide", 1);
+            PlayerPrefs.SetInt(Define.LOTTERY_GUIDE, 1);
         }
 
         private void OnClickGuide()

@@ -65,7 +65,7 @@ namespace SydaTia.Game
             {
                 // Signed angle from world up to the target about z, used for both the bullet
                 // heading and the tower rotation event.
-                var ang = new Vector3( 0 , 1 , 0 ).AngleSigned( m_ClosestEnermy.transform.position - transform.position , new Vector3( 0 , 0 , 1 ) );
+                var ang = Vector3.up.AngleSigned( m_ClosestEnermy.transform.position - transform.position , new Vector3( 0 , 0 , 1 ) );
                 m_Rotation = new Vector3( 0 , 0 , ang );
 
 
