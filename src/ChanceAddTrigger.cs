@@ -33,17 +33,17 @@ namespace SydaTia.Game
         public void Start(Action<bool, ITrigger> l)
         {
             m_Listener = l;
-            TSingleton<EventSystem>.S.Register(EventID.WheelChanceChanged, OnEventListerner);
+            TSingleton<EventSystem>.S.Register(EventID.WheelChanceChanged, OnEventListener);
         }
 
         public void Stop()
         {
             m_Listener = null;
             // Unregisters so the event system no longer holds this trigger.
-            TSingleton<EventSystem>.S.UnRegister(EventID.WheelChanceChanged, OnEventListerner);
+            TSingleton<EventSystem>.S.UnRegister(EventID.WheelChanceChanged, OnEventListener);
         }
 
-        private void OnEventListerner(int key, params object[] args)
+        private void OnEventListener(int key, params object[] args)
         {
             if (m_Listener == null)
             {

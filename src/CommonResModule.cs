@@ -8,13 +8,13 @@ namespace SydaTia.Game
         protected override void OnComAwake()
         {
             // Registered before LoadSync, so the button sound loads in the same synchronous pass.
-            HolderCommondAudio();
+            HolderCommonAudio();
 
             TSingleton<ResHolder>.S.loader.LoadSync();
         }
 
 
-        private void HolderCommondAudio()
+        private void HolderCommonAudio()
         {
             TSingleton<ResHolder>.S.AddRes(TDConstTable.QueryString<ConstType>(ConstType.SOUND_DEFAULT_BUTTON, string.Empty));
         }

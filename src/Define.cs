@@ -10,10 +10,10 @@ namespace SydaTia.Game
 		public static float[] ENERMY_SIZE = { 0.2f, 0.6f, 0.9f, 1.5f };
 
 		public static int[] CLOUD_POS = {5, 3, 1, -1, -3};
-		public static float[] OFFECT_POS = { -1f, -0.6f, 0.6f, 1f };
+		public static float[] OFFSET_POS = { -1f, -0.6f, 0.6f, 1f };
 
 		public const string START_GAME = "StartGaming";
-		public const float CTRL_EXIT_RANG = 57f;
+		public const float CTRL_EXIT_RANGE = 57f;
 		public const string BUZZ_STATE = "Buzz_State";
 		public const string EVT_SHARE = "ShareGameLink";
 		public const int GIFT_REWARD = 10000;
@@ -24,7 +24,7 @@ namespace SydaTia.Game
 
 		public const int ITEM_REFRESH_INTERVAL_TIME = 8;
 
-		public const string SINGLR_TABLE = "SingleTable";
+		public const string SINGLE_TABLE = "SingleTable";
 
 		public const string AD_PLACEMENT_REWARD = "MainReward";
 		public const string AD_PLACEMENT_INTER = "MainInter";

@@ -61,7 +61,7 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Each coin scatters by a random x and y offset taken from Define.OFFECT_POS, then flies
+        /// Each coin scatters by a random x and y offset taken from Define.OFFSET_POS, then flies
         /// to m_FlyCoinTarget. It adds exactly one coin and plays the sound on arrival. A count of
         /// zero or less creates nothing.
         /// </summary>
@@ -72,8 +72,8 @@ namespace SydaTia.Game
                 GameObject coin = TMonoSingleton<GameObjectPoolMgr>.S.Allocate("FlyCoins");
                 coin.transform.parent = TMonoSingleton<GameplayMgr>.S.trsRootEntity;
                 coin.transform.position = pos;
-                float offx = Define.OFFECT_POS[(RandomHelper.Range(0, Define.OFFECT_POS.Length))];
-                float offy = Define.OFFECT_POS[(RandomHelper.Range(0, Define.OFFECT_POS.Length))];
+                float offx = Define.OFFSET_POS[(RandomHelper.Range(0, Define.OFFSET_POS.Length))];
+                float offy = Define.OFFSET_POS[(RandomHelper.Range(0, Define.OFFSET_POS.Length))];
                 coin.transform.DOMove(pos + new Vector3(offx, offy, 0), 0.8f).SetEase(Ease.OutCubic).OnComplete(() =>
                 {
                     coin.transform.DOMove(m_FlyCoinTarget, 0.3f).OnComplete(() =>

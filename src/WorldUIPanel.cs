@@ -185,7 +185,7 @@ namespace SydaTia.Game
             // Returns true when the release is more than 57 units from the press. Example:
             // (100,100) to (140,140) is about 56.6, so it returns false.
             float cancelValue = Vector3.Distance(m_LastTouchPos, pos);
-            return cancelValue > Define.CTRL_EXIT_RANG;
+            return cancelValue > Define.CTRL_EXIT_RANGE;
         }
     }
 
